@@ -1,0 +1,123 @@
+using System.Collections;
+using System.Collections.Generic;
+using LitJson;
+
+namespace ET
+{
+    public class JsonOperation
+    {
+
+        public static JsonData GetJson(string strJson,string key)
+        {
+            JsonData v = JsonMapper.ToObject(strJson)[key];
+            return v;
+        }
+        public static string GetStringByAes(string strJson,string key)
+        {
+            string jsonData = JsonMapper.ToObject(strJson)[key].ToString();
+            return jsonData;
+        }
+        public static JsonData GetJsonForUser(string strJson)
+        {
+            JsonData ve = JsonMapper.ToObject(strJson);
+            try
+            {
+                JsonData v = ve["data"]["user"];
+                return v;
+            }
+            catch (System.Exception)
+            {
+
+                return null;
+            }
+           
+        }
+        //errcode
+        public static string GetJsonData(string strJson,string key)
+        {
+            strJson = strJson.Replace("errocde", "errcode");
+            JsonData ve = JsonMapper.ToObject(strJson);
+        
+            try
+            {
+                string v = ve[key].ToString();
+                return v;
+            }
+            catch (System.Exception)
+            {
+
+                return "-1";
+            }
+        
+        }
+        public static JsonData GetJsonDataByKey(string strJson, string key)
+        {
+            try
+            {
+                JsonData ve = JsonMapper.ToObject(strJson);
+                JsonData v = ve[key];
+                return v;
+            }
+            catch (System.Exception)
+            {
+                return null;
+            }
+
+        }
+        public static string GetJsonDataForJwt(string strJson, string key)
+        {
+            string v = JsonMapper.ToObject(strJson)["data"][key].ToString();
+            return v;
+        }
+        public static string GetJsonDataForDataKey(string strJson, string key)
+        {
+            try
+            {
+                string v = JsonMapper.ToObject(strJson)["data"][key].ToString();
+                return v;
+            }
+            catch
+            {
+                return "";
+            }
+            
+        }
+        /// <summary>
+        /// 使用方法
+        /// string[] colname = new string[] { "id", "title", "start_time", "id1" };
+        /// List<Dictionary<string, string>> data = null;
+        /// data = JsonOperation.GetJsonDataForArray(info, "data", colname);
+        /// </summary>
+        /// <param name="strJson"></param>
+        /// <param name="key"></param>
+        /// <param name="colName"></param>
+        /// <returns></returns>
+        public static List<Dictionary<string, string>> GetJsonDataForArray(string strJson, string key, string[] colName)
+        {
+            List<Dictionary<string, string>> dataList = new List<Dictionary<string, string>>();
+            foreach (JsonData j in (IEnumerable)JsonMapper.ToObject(strJson)[key])
+            {
+                Dictionary<string, string> dic = new Dictionary<string, string>();
+                for (int i = 0; i < colName.Length; i++)
+                {
+                    if (j[colName[i]] != null)
+                    {
+                        dic.Add(colName[i].Replace("$",""), j[colName[i]].ToString());
+                    }
+                }
+                dataList.Add(dic);
+            }
+            return dataList;
+        }
+        public static string GetJsonDataForUser(string strJson, string key)
+        {
+           string v = JsonMapper.ToObject(strJson)["data"]["user"][key].ToString();
+           return v;
+        }
+        public static string GetJsonData(JsonData strJson, string key)
+        {
+            string v= strJson[key].ToString();
+           return v;
+        }
+    }
+}
