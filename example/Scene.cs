@@ -132,9 +132,12 @@ public static class Scene
         }
     }
 
-    /// <summary>An active object by its name or the tail of its path ("Panel/CloseBtn").</summary>
+    /// <summary>
+    /// An active object by its name or the tail of its path ("Panel/CloseBtn"); of several, the
+    /// last, which is drawn on top and so takes the touch.
+    /// </summary>
     public static GameObject Find(string name) =>
-        Active(root.transform, root.name, 0).FirstOrDefault(a => a.path == name || a.path.EndsWith("/" + name)).go;
+        Active(root.transform, root.name, 0).LastOrDefault(a => a.path == name || a.path.EndsWith("/" + name)).go;
 
     public static void Click(string name) => Host.Click(Find(name) ?? throw new ArgumentException("no active object " + name));
 
