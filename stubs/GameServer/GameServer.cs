@@ -54,6 +54,7 @@ public sealed class GameServer : IDisposable
                 return;
             }
             using HttpListenerResponse response = context.Response;
+            response.KeepAlive = false;
             string api = context.Request.Url.AbsolutePath.Substring(new Uri(server).AbsolutePath.Length);
             if (api == "avatar.png")
             {
