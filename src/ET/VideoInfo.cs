@@ -152,6 +152,7 @@ namespace ET
         /// </summary>
         public static void SetTimerEnd()
         {
+            timer_end = GlobalOperate.GetTimeStampLong();
             show_etime_point = long.Parse(GlobalOperate.GetTimeStampLong());
             if (!string.IsNullOrEmpty(timer_start))
             {
