@@ -305,8 +305,6 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in target.components.OfType<MonoBehaviour>().ToArray()) Call(behaviour, "OnClick");
         }
 
-        public static IEnumerable<GameObject> Roots => objects.Where(g => g.transform.parent == null);
-
         internal static void Call(object target, string method) =>
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)
                 ?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
