@@ -77,7 +77,8 @@ public sealed class GameServer : IDisposable
         int hour = DateTime.Now.Hour;
         string[] keys = { netK, netV };
         string request = Decrypt(param, keys);
-        if (request == null)
+        bool hourKeys = request == null;
+        if (hourKeys)
         {
             keys = new[] { Md5(msgKey + hour), Md5(hour + msgKey).Substring(0, 16) };
             request = Decrypt(param, keys);
@@ -94,7 +95,7 @@ public sealed class GameServer : IDisposable
         }
         string Field(string name) => fields.FirstOrDefault(f => f.name == name).value;
         object data;
-        if (keys[0] != netK && Field("signature") != Signature(fields))
+        if (hourKeys && Field("signature") != Signature(fields))
         {
             data = new { errcode = 1, errmsg = "签名错误" };
         }
