@@ -58,7 +58,8 @@ public sealed class GameServer : IDisposable
             string api = context.Request.Url.AbsolutePath.Substring(new Uri(server).AbsolutePath.Length);
             if (api == "avatar.png")
             {
-                typeof(GameServer).Assembly.GetManifestResourceStream("avatar.png").CopyTo(response.OutputStream);
+                using Stream avatar = typeof(GameServer).Assembly.GetManifestResourceStream("avatar.png");
+                avatar.CopyTo(response.OutputStream);
                 continue;
             }
             string form = new StreamReader(context.Request.InputStream).ReadToEnd();
