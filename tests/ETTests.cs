@@ -89,9 +89,10 @@ public class JsonOperationTests
     [Fact]
     public void ArrayRowsKeepTheColumnsAsked()
     {
-        var rows = JsonOperation.GetJsonDataForArray("{\"list\":[{\"$id\":\"1\",\"title\":\"a\"},{\"$id\":\"2\",\"title\":\"b\"}]}", "list", new[] { "$id", "title" });
+        var rows = JsonOperation.GetJsonDataForArray("{\"list\":[{\"$id\":\"1\",\"title\":\"a\"},{\"$id\":\"2\"}]}", "list", new[] { "$id", "title" });
         Assert.Equal(2, rows.Count);
-        Assert.Equal(("2", "b"), (rows[1]["id"], rows[1]["title"]));
+        Assert.Equal(("1", "a"), (rows[0]["id"], rows[0]["title"]));
+        Assert.Equal(new[] { "id" }, rows[1].Keys);
     }
 }
 

@@ -100,7 +100,7 @@ namespace ET
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 for (int i = 0; i < colName.Length; i++)
                 {
-                    if (j[colName[i]] != null)
+                    if (j.ContainsKey(colName[i]) && j[colName[i]] != null)
                     {
                         dic.Add(colName[i].Replace("$",""), j[colName[i]].ToString());
                     }
