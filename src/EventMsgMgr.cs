@@ -19,6 +19,11 @@ public static class EventMsgMgr
         }
     }
 
+    public static void UnRegisterEvent(string name, Action<object[]> handler)
+    {
+        events.GetValueOrDefault(name)?.Remove(handler);
+    }
+
     public static void SendEvent(string name, object[] args)
     {
         if (events.TryGetValue(name, out List<Action<object[]>> handlers))

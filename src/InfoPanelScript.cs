@@ -225,7 +225,7 @@ public class InfoPanelScript : MonoBehaviour
 
     private void OnDisable()
     {
-        EventMsgMgr.RegisterEvent(MessageDefine.ZhuXiao, ZhuXiaoCallBack);
+        EventMsgMgr.UnRegisterEvent(MessageDefine.ZhuXiao, ZhuXiaoCallBack);
     }
     /// <summary>
     /// 设置用户信息

@@ -22,7 +22,12 @@ public abstract class SceneTest : IDisposable
         Scene.Build();
     }
 
-    public void Dispose() => Console.SetOut(console);
+    /// <summary>The scene ends, as an unloaded one does: its behaviours are disabled.</summary>
+    public void Dispose()
+    {
+        Scene.root.SetActive(false);
+        Console.SetOut(console);
+    }
 
     protected static GameObject Object(string path) => Scene.root.transform.Find(path).gameObject;
     protected static bool Shown(string path) => Object(path).activeInHierarchy;

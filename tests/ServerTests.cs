@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using ByteDance.Union;
 using ET.AndroidUnity;
 using UnityEngine;
@@ -143,5 +144,11 @@ public class ServerTests : SceneTest
         Host.Tick(0.1);
         Assert.Contains("toast: 用户不存在", printed.ToString());
         Assert.True(Shown("InfoPanel"));
+
+        // A reply that comes after the panel is closed is no longer the panel's.
+        Click("ZhuXiaoPanel/Panel/ConfirmBtn");
+        Click(Info + "CloseBtn");
+        Host.Tick(0.1);
+        Assert.Single(Regex.Matches(printed.ToString(), "toast: 用户不存在"));
     }
 }
