@@ -65,12 +65,12 @@ namespace ET
                 return null;
             }
             byte[] bInput = StrToHexByte(input);
-            AesCryptoServiceProvider csp = new AesCryptoServiceProvider();
+            using AesCryptoServiceProvider csp = new AesCryptoServiceProvider();
             csp.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
             csp.Mode = System.Security.Cryptography.CipherMode.CBC;
             csp.Key = bKey;
             csp.IV = bIV;
-            ICryptoTransform de = csp.CreateDecryptor();
+            using ICryptoTransform de = csp.CreateDecryptor();
             byte[] output = de.TransformFinalBlock(bInput, 0, bInput.Length);
             string nickname = System.Text.Encoding.UTF8.GetString(output);
             return nickname;
@@ -130,7 +130,7 @@ namespace ET
             sbParm.Append("&");
             sbParm.Append("timestamp=" + timestamp.ToString());
             url = url + "?" + sbParm.ToString();
-            UnityWebRequest webRequest = UnityWebRequest.Get(url);
+            using UnityWebRequest webRequest = UnityWebRequest.Get(url);
             yield return webRequest.SendWebRequest();
             string returnText = string.Empty;
             if (webRequest.isHttpError || webRequest.isNetworkError)
@@ -263,7 +263,7 @@ namespace ET
             }
             wwwform.AddField("param", parms);
             Debug.Log("c====" + AndroidUnity.au.GetChanl());
-            UnityWebRequest webRequest = UnityWebRequest.Post(url, wwwform);
+            using UnityWebRequest webRequest = UnityWebRequest.Post(url, wwwform);
             webRequest.useHttpContinue = true;
             webRequest.timeout = 60;
             yield return webRequest.SendWebRequest();
@@ -326,7 +326,7 @@ namespace ET
             {
                 WWWForm wwwform = new WWWForm();
                 wwwform.AddField("channel_id", Parm);
-                UnityWebRequest webRequest = UnityWebRequest.Post(url, wwwform);
+                using UnityWebRequest webRequest = UnityWebRequest.Post(url, wwwform);
                 webRequest.useHttpContinue = true;
                 yield return webRequest.SendWebRequest();
                 string returnText = string.Empty;
