@@ -18,7 +18,7 @@ public class GameDataValue : MonoBehaviour
     public void SetPositionInit()
     {
         curPos = targPos = data;
-        transform.localPosition = MainGameUI.instance.A[data].transform.localPosition;
+        transform.localPosition = MainGameUI.instance.anchors[data].transform.localPosition;
     }
 
     /// <summary>Shows the prize under the piece that holds it.</summary>
@@ -34,7 +34,7 @@ public class GameDataValue : MonoBehaviour
 
     public void SetMove()
     {
-        transform.localPosition = MainGameUI.instance.A[targPos].transform.localPosition;
+        transform.localPosition = MainGameUI.instance.anchors[targPos].transform.localPosition;
         curPos = targPos;
     }
 

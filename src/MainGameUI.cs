@@ -12,9 +12,9 @@ using ET;
 public class MainGameUI : MonoBehaviour
 {
     public static MainGameUI instance;
-    public GameObject[] A;
+    public GameObject[] anchors;
 
-    public GameObject[] P;
+    public GameObject[] pieces;
     public GameObject playerHelpPanel;
     public UIButton playerHelpBtn;
     public UIButton closeBtn;
@@ -51,26 +51,26 @@ public class MainGameUI : MonoBehaviour
 
         // Both arrays have 7 slots, but only indices 1 to 6 are used. Slot 0 stays null, so every
         // loop starts at 1.
-        P = new GameObject[7];
-        A = new GameObject[7];
-        P[1] = transform.Find("Panel/Item1").gameObject;
-        P[2] = transform.Find("Panel/Item2").gameObject;
-        P[3] = transform.Find("Panel/Item3").gameObject;
-        P[4] = transform.Find("Panel/Item4").gameObject;
-        P[5] = transform.Find("Panel/Item5").gameObject;
-        P[6] = transform.Find("Panel/Item6").gameObject;
+        pieces = new GameObject[7];
+        anchors = new GameObject[7];
+        pieces[1] = transform.Find("Panel/Item1").gameObject;
+        pieces[2] = transform.Find("Panel/Item2").gameObject;
+        pieces[3] = transform.Find("Panel/Item3").gameObject;
+        pieces[4] = transform.Find("Panel/Item4").gameObject;
+        pieces[5] = transform.Find("Panel/Item5").gameObject;
+        pieces[6] = transform.Find("Panel/Item6").gameObject;
 
-        A[1] = transform.Find("Panel/A1").gameObject;
-        A[2] = transform.Find("Panel/A2").gameObject;
-        A[3] = transform.Find("Panel/A3").gameObject;
-        A[4] = transform.Find("Panel/A4").gameObject;
-        A[5] = transform.Find("Panel/A5").gameObject;
-        A[6] = transform.Find("Panel/A6").gameObject;
+        anchors[1] = transform.Find("Panel/A1").gameObject;
+        anchors[2] = transform.Find("Panel/A2").gameObject;
+        anchors[3] = transform.Find("Panel/A3").gameObject;
+        anchors[4] = transform.Find("Panel/A4").gameObject;
+        anchors[5] = transform.Find("Panel/A5").gameObject;
+        anchors[6] = transform.Find("Panel/A6").gameObject;
 
 
 
-        // Must run after P and A are filled, because it reads both arrays.
-        PockInit();
+        // Must run after pieces and anchors are filled, because it reads both arrays.
+        PiecesInit();
         instance = this;
 
 
@@ -142,17 +142,17 @@ public class MainGameUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Places each piece P[i] on its anchor A[i], hides the anchors and gives piece i the data
-    /// value i.
+    /// Places each piece pieces[i] on its anchor anchors[i], hides the anchors and gives piece i
+    /// the data value i.
     /// </summary>
-    public void PockInit()
+    public void PiecesInit()
     {
-        for (int i = 1; i < A.Length; i++)
+        for (int i = 1; i < anchors.Length; i++)
         {
-            A[i].gameObject.SetActive(false);
-            P[i].transform.localPosition = A[i].transform.localPosition;
-            P[i].gameObject.SetActive(true);
-            P[i].gameObject.GetComponent<GameDataValue>().SetData(i);
+            anchors[i].gameObject.SetActive(false);
+            pieces[i].transform.localPosition = anchors[i].transform.localPosition;
+            pieces[i].gameObject.SetActive(true);
+            pieces[i].gameObject.GetComponent<GameDataValue>().SetData(i);
         }
     }
     /// <summary>
@@ -380,27 +380,27 @@ public class MainGameUI : MonoBehaviour
     {
 
         yield return new WaitForSeconds(0.1f);
-        P[1].GetComponent<GameDataValue>().SetPositionInit();
-        P[2].GetComponent<GameDataValue>().SetPositionInit();
-        P[3].GetComponent<GameDataValue>().SetPositionInit();
-        P[4].GetComponent<GameDataValue>().SetPositionInit();
-        P[5].GetComponent<GameDataValue>().SetPositionInit();
-        P[6].GetComponent<GameDataValue>().SetPositionInit();
+        pieces[1].GetComponent<GameDataValue>().SetPositionInit();
+        pieces[2].GetComponent<GameDataValue>().SetPositionInit();
+        pieces[3].GetComponent<GameDataValue>().SetPositionInit();
+        pieces[4].GetComponent<GameDataValue>().SetPositionInit();
+        pieces[5].GetComponent<GameDataValue>().SetPositionInit();
+        pieces[6].GetComponent<GameDataValue>().SetPositionInit();
         yield return new WaitForSeconds(0.1f);
-        P[1].GetComponent<GameDataValue>().SetSpriteShow();
-        P[2].GetComponent<GameDataValue>().SetSpriteShow();
-        P[3].GetComponent<GameDataValue>().SetSpriteShow();
-        P[4].GetComponent<GameDataValue>().SetSpriteShow();
-        P[5].GetComponent<GameDataValue>().SetSpriteShow();
-        P[6].GetComponent<GameDataValue>().SetSpriteShow();
+        pieces[1].GetComponent<GameDataValue>().SetSpriteShow();
+        pieces[2].GetComponent<GameDataValue>().SetSpriteShow();
+        pieces[3].GetComponent<GameDataValue>().SetSpriteShow();
+        pieces[4].GetComponent<GameDataValue>().SetSpriteShow();
+        pieces[5].GetComponent<GameDataValue>().SetSpriteShow();
+        pieces[6].GetComponent<GameDataValue>().SetSpriteShow();
 
         yield return new WaitForSeconds(1.5f);
-        P[1].GetComponent<GameDataValue>().SetSpriteInit();
-        P[2].GetComponent<GameDataValue>().SetSpriteInit();
-        P[3].GetComponent<GameDataValue>().SetSpriteInit();
-        P[4].GetComponent<GameDataValue>().SetSpriteInit();
-        P[5].GetComponent<GameDataValue>().SetSpriteInit();
-        P[6].GetComponent<GameDataValue>().SetSpriteInit();
+        pieces[1].GetComponent<GameDataValue>().SetSpriteInit();
+        pieces[2].GetComponent<GameDataValue>().SetSpriteInit();
+        pieces[3].GetComponent<GameDataValue>().SetSpriteInit();
+        pieces[4].GetComponent<GameDataValue>().SetSpriteInit();
+        pieces[5].GetComponent<GameDataValue>().SetSpriteInit();
+        pieces[6].GetComponent<GameDataValue>().SetSpriteInit();
 
         yield return new WaitForSeconds(0.5f);
 
@@ -412,105 +412,23 @@ public class MainGameUI : MonoBehaviour
         int F1 = int.Parse(sort1[0].ToString());
         int T1 = int.Parse(sort1[1].ToString());
 
-        for (int i = 1; i < P.Length; i++)
+        for (int i = 1; i < pieces.Length; i++)
         {
             // Only the two pieces at positions F1 and T1 get new targets. The others keep their
             // targPos and SetMove is still called on them.
-            if (P[i].GetComponent<GameDataValue>().curPos == F1)
+            if (pieces[i].GetComponent<GameDataValue>().curPos == F1)
             {
-                P[i].GetComponent<GameDataValue>().targPos = T1;
+                pieces[i].GetComponent<GameDataValue>().targPos = T1;
             }
-            else if (P[i].GetComponent<GameDataValue>().curPos == T1)
+            else if (pieces[i].GetComponent<GameDataValue>().curPos == T1)
             {
-                P[i].GetComponent<GameDataValue>().targPos = F1;
-            }
-        }
-
-        for (int i = 1; i < P.Length; i++)
-        {
-            P[i].GetComponent<GameDataValue>().SetMove();
-        }
-
-
-        yield return new WaitForSeconds(0.4f);
-
-
-
-        sort1 = GetSort2();
-        Debug.Log("调换：" + sort1);
-
-        F1 = int.Parse(sort1[0].ToString());
-        T1 = int.Parse(sort1[1].ToString());
-
-        for (int i = 1; i < P.Length; i++)
-        {
-            if (P[i].GetComponent<GameDataValue>().curPos == F1)
-            {
-                P[i].GetComponent<GameDataValue>().targPos = T1;
-            }
-            else if (P[i].GetComponent<GameDataValue>().curPos == T1)
-            {
-                P[i].GetComponent<GameDataValue>().targPos = F1;
+                pieces[i].GetComponent<GameDataValue>().targPos = F1;
             }
         }
 
-        for (int i = 1; i < P.Length; i++)
+        for (int i = 1; i < pieces.Length; i++)
         {
-            P[i].GetComponent<GameDataValue>().SetMove();
-        }
-
-        yield return new WaitForSeconds(0.4f);
-
-
-
-        sort1 = GetSort2();
-        Debug.Log("调换：" + sort1);
-
-        F1 = int.Parse(sort1[0].ToString());
-        T1 = int.Parse(sort1[1].ToString());
-
-        for (int i = 1; i < P.Length; i++)
-        {
-            if (P[i].GetComponent<GameDataValue>().curPos == F1)
-            {
-                P[i].GetComponent<GameDataValue>().targPos = T1;
-            }
-            else if (P[i].GetComponent<GameDataValue>().curPos == T1)
-            {
-                P[i].GetComponent<GameDataValue>().targPos = F1;
-            }
-        }
-
-        for (int i = 1; i < P.Length; i++)
-        {
-            P[i].GetComponent<GameDataValue>().SetMove();
-        }
-
-        yield return new WaitForSeconds(0.4f);
-
-
-
-        sort1 = GetSort2();
-        Debug.Log("调换：" + sort1);
-
-        F1 = int.Parse(sort1[0].ToString());
-        T1 = int.Parse(sort1[1].ToString());
-
-        for (int i = 1; i < P.Length; i++)
-        {
-            if (P[i].GetComponent<GameDataValue>().curPos == F1)
-            {
-                P[i].GetComponent<GameDataValue>().targPos = T1;
-            }
-            else if (P[i].GetComponent<GameDataValue>().curPos == T1)
-            {
-                P[i].GetComponent<GameDataValue>().targPos = F1;
-            }
-        }
-
-        for (int i = 1; i < P.Length; i++)
-        {
-            P[i].GetComponent<GameDataValue>().SetMove();
+            pieces[i].GetComponent<GameDataValue>().SetMove();
         }
 
 
@@ -524,21 +442,21 @@ public class MainGameUI : MonoBehaviour
         F1 = int.Parse(sort1[0].ToString());
         T1 = int.Parse(sort1[1].ToString());
 
-        for (int i = 1; i < P.Length; i++)
+        for (int i = 1; i < pieces.Length; i++)
         {
-            if (P[i].GetComponent<GameDataValue>().curPos == F1)
+            if (pieces[i].GetComponent<GameDataValue>().curPos == F1)
             {
-                P[i].GetComponent<GameDataValue>().targPos = T1;
+                pieces[i].GetComponent<GameDataValue>().targPos = T1;
             }
-            else if (P[i].GetComponent<GameDataValue>().curPos == T1)
+            else if (pieces[i].GetComponent<GameDataValue>().curPos == T1)
             {
-                P[i].GetComponent<GameDataValue>().targPos = F1;
+                pieces[i].GetComponent<GameDataValue>().targPos = F1;
             }
         }
 
-        for (int i = 1; i < P.Length; i++)
+        for (int i = 1; i < pieces.Length; i++)
         {
-            P[i].GetComponent<GameDataValue>().SetMove();
+            pieces[i].GetComponent<GameDataValue>().SetMove();
         }
 
         yield return new WaitForSeconds(0.4f);
@@ -551,21 +469,103 @@ public class MainGameUI : MonoBehaviour
         F1 = int.Parse(sort1[0].ToString());
         T1 = int.Parse(sort1[1].ToString());
 
-        for (int i = 1; i < P.Length; i++)
+        for (int i = 1; i < pieces.Length; i++)
         {
-            if (P[i].GetComponent<GameDataValue>().curPos == F1)
+            if (pieces[i].GetComponent<GameDataValue>().curPos == F1)
             {
-                P[i].GetComponent<GameDataValue>().targPos = T1;
+                pieces[i].GetComponent<GameDataValue>().targPos = T1;
             }
-            else if (P[i].GetComponent<GameDataValue>().curPos == T1)
+            else if (pieces[i].GetComponent<GameDataValue>().curPos == T1)
             {
-                P[i].GetComponent<GameDataValue>().targPos = F1;
+                pieces[i].GetComponent<GameDataValue>().targPos = F1;
             }
         }
 
-        for (int i = 1; i < P.Length; i++)
+        for (int i = 1; i < pieces.Length; i++)
         {
-            P[i].GetComponent<GameDataValue>().SetMove();
+            pieces[i].GetComponent<GameDataValue>().SetMove();
+        }
+
+        yield return new WaitForSeconds(0.4f);
+
+
+
+        sort1 = GetSort2();
+        Debug.Log("调换：" + sort1);
+
+        F1 = int.Parse(sort1[0].ToString());
+        T1 = int.Parse(sort1[1].ToString());
+
+        for (int i = 1; i < pieces.Length; i++)
+        {
+            if (pieces[i].GetComponent<GameDataValue>().curPos == F1)
+            {
+                pieces[i].GetComponent<GameDataValue>().targPos = T1;
+            }
+            else if (pieces[i].GetComponent<GameDataValue>().curPos == T1)
+            {
+                pieces[i].GetComponent<GameDataValue>().targPos = F1;
+            }
+        }
+
+        for (int i = 1; i < pieces.Length; i++)
+        {
+            pieces[i].GetComponent<GameDataValue>().SetMove();
+        }
+
+
+        yield return new WaitForSeconds(0.4f);
+
+
+
+        sort1 = GetSort2();
+        Debug.Log("调换：" + sort1);
+
+        F1 = int.Parse(sort1[0].ToString());
+        T1 = int.Parse(sort1[1].ToString());
+
+        for (int i = 1; i < pieces.Length; i++)
+        {
+            if (pieces[i].GetComponent<GameDataValue>().curPos == F1)
+            {
+                pieces[i].GetComponent<GameDataValue>().targPos = T1;
+            }
+            else if (pieces[i].GetComponent<GameDataValue>().curPos == T1)
+            {
+                pieces[i].GetComponent<GameDataValue>().targPos = F1;
+            }
+        }
+
+        for (int i = 1; i < pieces.Length; i++)
+        {
+            pieces[i].GetComponent<GameDataValue>().SetMove();
+        }
+
+        yield return new WaitForSeconds(0.4f);
+
+
+
+        sort1 = GetSort2();
+        Debug.Log("调换：" + sort1);
+
+        F1 = int.Parse(sort1[0].ToString());
+        T1 = int.Parse(sort1[1].ToString());
+
+        for (int i = 1; i < pieces.Length; i++)
+        {
+            if (pieces[i].GetComponent<GameDataValue>().curPos == F1)
+            {
+                pieces[i].GetComponent<GameDataValue>().targPos = T1;
+            }
+            else if (pieces[i].GetComponent<GameDataValue>().curPos == T1)
+            {
+                pieces[i].GetComponent<GameDataValue>().targPos = F1;
+            }
+        }
+
+        for (int i = 1; i < pieces.Length; i++)
+        {
+            pieces[i].GetComponent<GameDataValue>().SetMove();
         }
 
         yield return new WaitForSeconds(0.4f);

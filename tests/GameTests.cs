@@ -33,9 +33,9 @@ public class GameTests : SceneTest
 
         Host.Tick(5);
         Assert.Equal(2, Game.gameIsStart);
-        GameDataValue[] pieces = Game.P.Skip(1).Select(p => p.GetComponent<GameDataValue>()).ToArray();
+        GameDataValue[] pieces = Game.pieces.Skip(1).Select(p => p.GetComponent<GameDataValue>()).ToArray();
         Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, pieces.Select(p => p.curPos).OrderBy(p => p));
-        Assert.All(pieces, p => Assert.Equal(Game.A[p.curPos].transform.localPosition, p.transform.localPosition));
+        Assert.All(pieces, p => Assert.Equal(Game.anchors[p.curPos].transform.localPosition, p.transform.localPosition));
         Assert.Contains(pieces, p => p.curPos != p.data);
         Assert.Equal("30s", Label("MainPanel/MainGame/Sprite/Label"));
         Host.Tick(1);
