@@ -72,8 +72,7 @@ namespace ET
             csp.IV = bIV;
             using ICryptoTransform de = csp.CreateDecryptor();
             byte[] output = de.TransformFinalBlock(bInput, 0, bInput.Length);
-            string nickname = System.Text.Encoding.UTF8.GetString(output);
-            return nickname;
+            return System.Text.Encoding.UTF8.GetString(output);
         }
         public static string EncryptByAES(string input)
         {
@@ -174,8 +173,6 @@ namespace ET
         {
             //发送请求前，按字母顺序排序，将排序后的结果保存并发送请求
             sbParm = new System.Text.StringBuilder(sbParm.ToString().Replace("&&", "&"));
-            string strs = sbParm.ToString();
-            sbParm = new System.Text.StringBuilder(strs.ToString());
             string msgName = "";
             if (p.Length != 0)
             {
@@ -184,8 +181,6 @@ namespace ET
 
             string[] arr = sbParm.ToString().Split('&');
             Array.Sort(arr, string.CompareOrdinal);
-            string[] arrNotSort = new string[arr.Length];
-            Array.Copy(arr, arrNotSort, arr.Length);
             //按字母顺序排序生成的数组
             System.Text.StringBuilder sbA = new System.Text.StringBuilder();
             for (int i = 0; i < arr.Length; i++)
@@ -234,11 +229,9 @@ namespace ET
                 }
             }
             string md5key = ":" + AndroidUnity.au.GetMSGKey();
-            string valueStr = (sbA.ToString() + md5key);
             string valueStrMd5 = (sbMd5.ToString() + md5key);
-            string valueMd5 = GetMd5(valueStr.ToString());
-            string signatur = GetMd5(valueStrMd5.ToString());
-            Debug.Log("验证参数signatur：" + signatur.ToString());
+            string signature = GetMd5(valueStrMd5);
+            Debug.Log("验证参数signatur：" + signature);
 
             sbParm = new System.Text.StringBuilder(sbA.ToString());
             Debug.Log(msgName);
@@ -246,13 +239,13 @@ namespace ET
             if (!AndroidUnity.au.GetIsPut())
             {
                 sbParm.Append("&");
-                sbParm.Append("signature=" + signatur);
+                sbParm.Append("signature=" + signature);
             }
             sbParm.Append("&");
             sbParm.Append("timestamp=" + timestamp.ToString());
             Debug.Log("验证最终全部参数：" + sbParm.ToString());
             string parms = EncryptByAES(sbParm.ToString());
-            Debug.Log("加密后的参数parms--->" + parms.ToString());
+            Debug.Log("加密后的参数parms--->" + parms);
             Debug.Log(url);
             WWWForm wwwform = new WWWForm();
             wwwform.AddField("a", 1);
@@ -280,7 +273,7 @@ namespace ET
             if (string.IsNullOrEmpty(returnText))
             {
                 Debug.Log("没有返回内容，" + url);
-                Debug.Log("没有返回内容s--->" + parms.ToString());
+                Debug.Log("没有返回内容s--->" + parms);
                 if (!string.IsNullOrEmpty(msgName))
                 {
                     GlobalOperate.UILoginPanel.GetComponent<UILoginPanel>().SetMaskUI(false);
@@ -312,15 +305,13 @@ namespace ET
         {
 
             string msgName = "";
-            string parms = "";
             if (p.Length != 0)
             {
                 msgName = p[0];
             }
-            parms = Parm;
-            if (string.IsNullOrEmpty(parms))
+            if (string.IsNullOrEmpty(Parm))
             {
-                EventMsgMgr.SendEvent(msgName, new object[] { "", p, parms });
+                EventMsgMgr.SendEvent(msgName, new object[] { "", p, Parm });
             }
             else
             {
@@ -393,8 +384,6 @@ namespace ET
             byte[] bIV = System.Text.Encoding.UTF8.GetBytes(v);//加密密钥iv
 
 
-            System.Security.Cryptography.Rijndael newRijndael = System.Security.Cryptography.Rijndael.Create();
-
             if (string.IsNullOrEmpty(input)) { return null; }
             byte[] bInput = StringStrToHexByte(input);
             System.Security.Cryptography.RijndaelManaged sr = new System.Security.Cryptography.RijndaelManaged();
@@ -404,8 +393,7 @@ namespace ET
             sr.Padding = System.Security.Cryptography.PaddingMode.PKCS7;
             System.Security.Cryptography.ICryptoTransform de = sr.CreateDecryptor();
             byte[] output = de.TransformFinalBlock(bInput, 0, bInput.Length);
-            string nickname = System.Text.Encoding.UTF8.GetString(output);
-            return nickname;
+            return System.Text.Encoding.UTF8.GetString(output);
         }
         public static string StringEncryptByAES(string input)
         {
