@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 
@@ -9,21 +8,18 @@ namespace ET
 
         public static JsonData GetJson(string strJson,string key)
         {
-            JsonData v = JsonMapper.ToObject(strJson)[key];
-            return v;
+            return JsonMapper.ToObject(strJson)[key];
         }
         public static string GetStringByAes(string strJson,string key)
         {
-            string jsonData = JsonMapper.ToObject(strJson)[key].ToString();
-            return jsonData;
+            return JsonMapper.ToObject(strJson)[key].ToString();
         }
         public static JsonData GetJsonForUser(string strJson)
         {
             JsonData ve = JsonMapper.ToObject(strJson);
             try
             {
-                JsonData v = ve["data"]["user"];
-                return v;
+                return ve["data"]["user"];
             }
             catch (System.Exception)
             {
@@ -40,8 +36,7 @@ namespace ET
         
             try
             {
-                string v = ve[key].ToString();
-                return v;
+                return ve[key].ToString();
             }
             catch (System.Exception)
             {
@@ -55,8 +50,7 @@ namespace ET
             try
             {
                 JsonData ve = JsonMapper.ToObject(strJson);
-                JsonData v = ve[key];
-                return v;
+                return ve[key];
             }
             catch (System.Exception)
             {
@@ -66,15 +60,13 @@ namespace ET
         }
         public static string GetJsonDataForJwt(string strJson, string key)
         {
-            string v = JsonMapper.ToObject(strJson)["data"][key].ToString();
-            return v;
+            return JsonMapper.ToObject(strJson)["data"][key].ToString();
         }
         public static string GetJsonDataForDataKey(string strJson, string key)
         {
             try
             {
-                string v = JsonMapper.ToObject(strJson)["data"][key].ToString();
-                return v;
+                return JsonMapper.ToObject(strJson)["data"][key].ToString();
             }
             catch
             {
@@ -95,7 +87,7 @@ namespace ET
         public static List<Dictionary<string, string>> GetJsonDataForArray(string strJson, string key, string[] colName)
         {
             List<Dictionary<string, string>> dataList = new List<Dictionary<string, string>>();
-            foreach (JsonData j in (IEnumerable)JsonMapper.ToObject(strJson)[key])
+            foreach (JsonData j in JsonMapper.ToObject(strJson)[key])
             {
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 for (int i = 0; i < colName.Length; i++)
@@ -111,13 +103,11 @@ namespace ET
         }
         public static string GetJsonDataForUser(string strJson, string key)
         {
-           string v = JsonMapper.ToObject(strJson)["data"]["user"][key].ToString();
-           return v;
+           return JsonMapper.ToObject(strJson)["data"]["user"][key].ToString();
         }
         public static string GetJsonData(JsonData strJson, string key)
         {
-            string v= strJson[key].ToString();
-           return v;
+            return strJson[key].ToString();
         }
     }
 }
