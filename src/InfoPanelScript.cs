@@ -276,16 +276,16 @@ public class InfoPanelScript : MonoBehaviour
     {
         // The delay in seconds comes from "videoInsertTime" and defaults to 1. It must parse as a
         // float, otherwise float.Parse throws.
-        string rate = GlobalOperate.GetUserData("videoInsertTime");
-        if (string.IsNullOrEmpty(rate))
+        string delay = GlobalOperate.GetUserData("videoInsertTime");
+        if (string.IsNullOrEmpty(delay))
         {
-            rate = "1";
+            delay = "1";
         }
-        Debug.Log("SetShowAdByRate：rate" + rate);
-        yield return new WaitForSeconds(float.Parse(rate));
-        Debug.Log("SetShowAdByRate：rate--->" + rate);
+        Debug.Log("SetShowAdByRate：rate" + delay);
+        yield return new WaitForSeconds(float.Parse(delay));
+        Debug.Log("SetShowAdByRate：rate--->" + delay);
         GlobalOperate.ShowChaQuanPing(0);
-        Debug.Log("SetShowAdByRate：rate--->" + rate);
+        Debug.Log("SetShowAdByRate：rate--->" + delay);
     }
 
     /// <summary>
